@@ -636,7 +636,13 @@ namespace Ixlelin.UserPanel
                 return _Entity;
             }
             _Entity.ATVT_CODE = "UPDATE";
-            // ATVT_CODE was set to "UPDATE" on the line above, so this posted and existence check
+            // An empty MMI_NO is refused before any lookup, as in Delete.
+            if (_Entity.MMI_NO == "")
+            {
+                _Entity.Exceptions.Add(new LogisticException("MMI_NO", "DataMiss"));
+                return _Entity;
+            }
+            // ATVT_CODE was set to "UPDATE" above, so this posted and existence check
             // always runs before the field checks in Verify.
             if (_Entity.ATVT_CODE != "ADDNEW")
             {
@@ -657,12 +663,6 @@ namespace Ixlelin.UserPanel
                     throw new LogisticException("MMI_NO", "DataNotFd", _Entity.MMI_NO);
                 }
             }
-            // An empty MMI_NO is recorded here, but the lookup above has already run with that
-            // empty key. The method therefore throws DataNotFd before this error can be returned.
-            if (_Entity.MMI_NO == "")
-            {
-                _Entity.Exceptions.Add(new LogisticException("MMI_NO", "DataMiss"));
-            }
             _Entity = this.Verify(_Entity);
             if (_Entity.Exceptions.Count > 0)
             {
@@ -673,6 +673,8 @@ namespace Ixlelin.UserPanel
             objCondition.Equals("MMI_NO", _Entity.MMI_NO);
             // UpdateCondition narrows the lookup to rows this user may change. A header that
             // exists but falls outside those rights ends in DataNotFd, not in a rights error.
+            // Verify left TABLE_NAME on the last code table it read, so it is set back first.
+            _DataPermission.TABLE_NAME = "MMIHDTM";
             _DataPermission.UpdateCondition(objCondition);
             EntityObject objEntity = Trans.RetrieveEntity(objRetrieve);
             if (objEntity != null)

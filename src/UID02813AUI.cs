@@ -77,9 +77,9 @@ namespace Ixlelin.UserPanel
                     this._XEventArgs.Data["LOOKUP_DATA"] = this._UID02813AV.ZZLookup;
                     this._XEventArgs.Data["LOOKUP_COLUMN_NAME"] = "MMI_NO";
                     this._UID02813AV.ZZPanels["UID02813A", "lookup"] = this._UID02813AV.ZZLookup;
-                    // This stores the lookup text, not "MMI_NO", as the column, so a later
-                    // ACTIVETAB restores the lookup text into ZZWebOption.
-                    this._UID02813AV.ZZPanels["UID02813A", "column"] = this._UID02813AV.ZZLookup;
+                    // The column searched, "MMI_NO", is stored so that a later ACTIVETAB restores it
+                    // into ZZWebOption.
+                    this._UID02813AV.ZZPanels["UID02813A", "column"] = "MMI_NO";
                 }
             }
             else if (cDefined_Code == "PICKUP")

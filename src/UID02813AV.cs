@@ -501,19 +501,19 @@ namespace Ixlelin.UserPanel
         objCDF.Process();
         //======CDF=============
         AComponent objComponent;
-        // Each site-defined field becomes a control. A "D" type gives a date box, and other codes
-        // give a check box, number box or text box.
+        // Each site-defined field becomes a control by its type: "D" gives a date box, "L" a check
+        // box, "N" a number box and any other type a text box.
         foreach (VContexts oVContext in objCDF.ZZCDFS)
         {
             if (oVContext.getValue("CDF_TP_CODE") == "D")
             {
                 objComponent = new WebDateBox();
             }
-            else if (oVContext.getValue("CDF_CODE") == "L")
+            else if (oVContext.getValue("CDF_TP_CODE") == "L")
             {
                 objComponent = new WebCheckBox();
             }
-            else if (oVContext.getValue("CDF_CODE") == "N")
+            else if (oVContext.getValue("CDF_TP_CODE") == "N")
             {
                 objComponent = new WebFloatBox();
             }
