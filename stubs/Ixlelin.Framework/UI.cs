@@ -399,7 +399,8 @@ namespace Ixlelin.Framework.UI
         }
     }
 
-    /// <summary>The page: status and panels, the tab, the toolbar, the messages, the lookup, the form and the grid.</summary>
+    /// <summary>The page: status and panels, the tab, the toolbar, the messages, the lookup, the form and the grid.
+    /// New (DEFAULT) posts an empty form, so that the defaults fill it.</summary>
     public class Window
     {
         private WebPanels _Panels = new WebPanels();
@@ -444,6 +445,7 @@ namespace Ixlelin.Framework.UI
             writer.Write("<!DOCTYPE html><html><head><meta charset=\"utf-8\"><title>" + Html.E(UID_CODE) + "</title>"
                 + "<style>.marked{background:#ffd}.grid tr[onclick]{cursor:pointer}.exceptions{color:#b00}th{text-align:left}</style>"
                 + "<script>function XPost(a,s,o){var f=document.forms[0];f.elements['ZZEventArgs'].value=a;f.elements['ZZEventStatus'].value=s;"
+                + "if(a=='DEFAULT')f.querySelectorAll('.form input[type=text],.form input[type=date],.form textarea').forEach(function(e){e.value='';});"
                 + "if(o!==undefined)f.elements['ZZEventOpts'].value=o;f.submit();}"
                 + "function RefreshData(c,m,x){XPost(m+';'+c,'" + Html.E(VIEW_STATUS_CODE) + "');}</script></head><body>"
                 + "<form method=\"post\" action=\"" + Html.E(UID_CODE) + ".aspx\">");
