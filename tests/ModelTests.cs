@@ -133,21 +133,21 @@ namespace Ixlelin.UserPanel.Tests
         public void AddNew_saves_a_draft_with_the_next_number_and_the_users_security()
         {
             _Db.Exec("UPDATE ZZDATAAUTH SET SECURITY_CODE2 = 'S2', SECURITY_RIGHT = 30");
-            _Db.Exec("INSERT INTO ZZHDKEY VALUES ('C01', 'MMI', 'MI', 41)");
+            _Db.Exec("INSERT INTO ZZHDKEY VALUES ('C01', 'MMI', 'MO', 41)");
             UID02813AM model = _Db.Model();
-            UID02813AE entity = NewEntity();
+            UID02813AE entity = NewEntity(odtp: "MO");
             entity.MMI_NO = "IGNORED";
             entity.ODTP_STATUS = "C";
             UID02813AE saved = model.AddNew(entity);
             Assert.Empty(saved.Exceptions);
-            Assert.Equal("MI0042", saved.MMI_NO);
-            Assert.Equal("MO0001", model.AddNew(NewEntity(odtp: "MO")).MMI_NO);
-            Assert.Equal("MI0001", model.AddNew(NewEntity(comp: "C02")).MMI_NO);
+            Assert.Equal("C01MO0042", saved.MMI_NO);
+            Assert.Equal("C01MI0001", model.AddNew(NewEntity()).MMI_NO);
+            Assert.Equal("C02MI0001", model.AddNew(NewEntity(comp: "C02")).MMI_NO);
             model.Trans.Commit();
             Assert.Equal("Draft|2026-12-13 00:00:00|DEMO|HQ|S2|30", _Db.Scalar(
-                "SELECT ODTP_STATUS || '|' || TRANS_DATE || '|' || ZADD_USER || '|' || ZSECURITY_CODE1 || '|' || ZSECURITY_CODE2 || '|' || ZSECURITY_RIGHT FROM MMIHDTM WHERE MMI_NO = 'MI0042'"));
+                "SELECT ODTP_STATUS || '|' || TRANS_DATE || '|' || ZADD_USER || '|' || ZSECURITY_CODE1 || '|' || ZSECURITY_CODE2 || '|' || ZSECURITY_RIGHT FROM MMIHDTM WHERE MMI_NO = 'C01MO0042'"));
             Assert.Equal(DateTime.Now.ToString("yyyy-MM-dd"), saved.UZADD_DATE.Substring(0, 10));
-            Assert.Equal(42L, _Db.Scalar("SELECT LAST_NO FROM ZZHDKEY WHERE COMP_CODE = 'C01' AND ODTP_CODE = 'MI'"));
+            Assert.Equal(42L, _Db.Scalar("SELECT LAST_NO FROM ZZHDKEY WHERE COMP_CODE = 'C01' AND ODTP_CODE = 'MO'"));
         }
 
         [Fact]
@@ -166,10 +166,10 @@ namespace Ixlelin.UserPanel.Tests
         [Fact]
         public void AddNew_refuses_a_number_that_exists()
         {
-            _Db.Doc("MI0001");
+            _Db.Doc("C01MI0001");
             UID02813AE entity = _Db.Model().AddNew(NewEntity());
             Assert.Equal("MMI_NO DataExist", Errors(entity));
-            Assert.Equal("MI0001", entity.Exceptions[0].Refx);
+            Assert.Equal("C01MI0001", entity.Exceptions[0].Refx);
         }
 
         [Fact]

@@ -151,9 +151,9 @@ namespace Ixlelin.UserPanel.Tests
             Assert.Contains("name=\"Txt_MMIHDTM_WH_CODE\" value=\"W09\" maxlength=\"8\" onblur=", page);
             page = Post("ZZEventArgs=ADDNEW&ZZEventStatus=VIEW&ZZVIEW_STATUS_CODE=ADDNEW" + FIELDS);
             Assert.Equal("", Errors(page));
-            Assert.Equal("MI0001", Value(page, "Txt_MMIHDTM_MMI_NO"));
+            Assert.Equal("C01MI0001", Value(page, "Txt_MMIHDTM_MMI_NO"));
             Assert.Equal("VIEW", Value(page, "ZZVIEW_STATUS_CODE"));
-            Assert.Equal("MI0001|Draft|DEMO", _Db.Scalar("SELECT MMI_NO || '|' || ODTP_STATUS || '|' || ZADD_USER FROM MMIHDTM"));
+            Assert.Equal("C01MI0001|Draft|DEMO", _Db.Scalar("SELECT MMI_NO || '|' || ODTP_STATUS || '|' || ZADD_USER FROM MMIHDTM"));
         }
 
         [Fact]

@@ -139,7 +139,7 @@ namespace Ixlelin.Framework.Business
         }
     }
 
-    /// <summary>Running order numbers (ZZHDKEY): ORD_NO is ODTP_CODE and the next number in 4 digits.</summary>
+    /// <summary>Running order numbers (ZZHDKEY): ORD_NO is COMP_CODE, ODTP_CODE and the next number in 4 digits.</summary>
     public class ZZHDKeyLib
     {
         public StreamContext Trans { get; set; }
@@ -156,7 +156,7 @@ namespace Ixlelin.Framework.Business
             int next = rows.Count > 0 ? rows[0].getInteger("LAST_NO") + 1 : 1;
             if (rows.Count == 0) ZZData.Execute(Trans, "INSERT INTO ZZHDKEY (COMP_CODE, ODTP_CLASS_CODE, ODTP_CODE, LAST_NO) VALUES (@p0, @p1, @p2, @p3)", COMP_CODE, ODTP_CLASS_CODE, ODTP_CODE, next);
             else ZZData.Execute(Trans, "UPDATE ZZHDKEY SET LAST_NO = @p3" + where, COMP_CODE, ODTP_CLASS_CODE, ODTP_CODE, next);
-            ORD_NO = ODTP_CODE + next.ToString("D4");
+            ORD_NO = COMP_CODE + ODTP_CODE + next.ToString("D4");
         }
     }
 
