@@ -324,10 +324,16 @@ namespace Ixlelin.Framework.UI
 
             _Wxf = new Wxf();
             _Wxf.XDeclareStart();
-            foreach (AttributeMapping mapping in query.AttributeMappings) _Wxf.XDeclare(mapping);
-            _Wxf.XDeclareFinal();
             ZZCOLUMN column = new ZZCOLUMN();
             column.Trans = Trans;
+            List<bool> keys = new List<bool>();
+            foreach (AttributeMapping mapping in query.AttributeMappings)
+            {
+                _Wxf.XDeclare(mapping);
+                column.getDefault(mapping.TableName, mapping.ColumnName);
+                keys.Add(column.PK_COLUMN_BIT);
+            }
+            _Wxf.XDeclareFinal();
             QueryRows rows = new QueryRows(Trans);
             rows.CommandText = query.SQLStatement;
             rows.Open();
@@ -343,8 +349,7 @@ namespace Ixlelin.Framework.UI
                 {
                     AttributeMapping mapping = query.AttributeMappings[i];
                     _Wxf[mapping.Name] = rows[i];
-                    column.getDefault(mapping.TableName, mapping.ColumnName);
-                    if (column.PK_COLUMN_BIT) pk += (pk == "" ? "" : "|") + ZZGeneral.Base64Encoder(mapping.ColumnName + "=" + rows[i]);
+                    if (keys[i]) pk += (pk == "" ? "" : "|") + ZZGeneral.Base64Encoder(mapping.ColumnName + "=" + rows[i]);
                 }
                 _Wxf.PK_DATA = pk;
                 _Wxf.Update();
