@@ -150,12 +150,10 @@ namespace Ixlelin.Framework.Business
 
         public void Process()
         {
-            object[] key = { COMP_CODE, ODTP_CLASS_CODE, ODTP_CODE };
-            const string where = " WHERE COMP_CODE = @p0 AND ODTP_CLASS_CODE = @p1 AND ODTP_CODE = @p2";
-            List<VContexts> rows = ZZData.Rows(Trans, "SELECT LAST_NO FROM ZZHDKEY" + where, key);
-            int next = rows.Count > 0 ? rows[0].getInteger("LAST_NO") + 1 : 1;
-            if (rows.Count == 0) ZZData.Execute(Trans, "INSERT INTO ZZHDKEY (COMP_CODE, ODTP_CLASS_CODE, ODTP_CODE, LAST_NO) VALUES (@p0, @p1, @p2, @p3)", COMP_CODE, ODTP_CLASS_CODE, ODTP_CODE, next);
-            else ZZData.Execute(Trans, "UPDATE ZZHDKEY SET LAST_NO = @p3" + where, COMP_CODE, ODTP_CLASS_CODE, ODTP_CODE, next);
+            int next = ZZData.Row(Trans, "SELECT LAST_NO FROM ZZHDKEY WHERE COMP_CODE = @p0 AND ODTP_CLASS_CODE = @p1 AND ODTP_CODE = @p2",
+                COMP_CODE, ODTP_CLASS_CODE, ODTP_CODE).getInteger("LAST_NO") + 1;
+            ZZData.Execute(Trans, "INSERT OR REPLACE INTO ZZHDKEY (COMP_CODE, ODTP_CLASS_CODE, ODTP_CODE, LAST_NO) VALUES (@p0, @p1, @p2, @p3)",
+                COMP_CODE, ODTP_CLASS_CODE, ODTP_CODE, next);
             ORD_NO = COMP_CODE + ODTP_CODE + next.ToString("D4");
         }
     }
