@@ -318,7 +318,7 @@ namespace Ixlelin.UserPanel
             _ZZQLite.Make();
             QueryRows _QueryRow = new QueryRows(Trans);
             _QueryRow.CommandText = _ZZQLite.SQLStatement;
-            _QueryRow.Top = 10;
+            _QueryRow.Top = objEventArgs.Top + 1;
             _QueryRow.Open();
 
             Wxf _Wxf = new Wxf();

@@ -280,7 +280,7 @@ namespace Ixlelin.UserPanel.Tests
         [Fact]
         public void Search_lists_the_query_columns_with_filters_and_keys()
         {
-            foreach (string no in new[] { "A1", "A2", "A3", "B1" }) _Db.Doc(no, refxNo: no == "A3" ? "Z" : "R");
+            foreach (string no in new[] { "A1", "A2", "A3", "B1" }.Concat(Enumerable.Range(1, 8).Select(i => "C" + i))) _Db.Doc(no, refxNo: no == "A3" ? "Z" : "R");
             XEventArgs args = new XEventArgs();
             args.Top = 5;
             args.Data["T1"] = "MMIHDTM.MMI_NO";
@@ -296,6 +296,10 @@ namespace Ixlelin.UserPanel.Tests
             args.Top = 1;
             args.Data["V2"] = "";
             Assert.Equal(2, _Db.Model().Search(args, new UID02813AE()).Wxf.Rows.Count);
+            // A page of ten or more reads one row past the page, as a page of one does.
+            args.Top = 10;
+            args.Data["V1"] = "";
+            Assert.Equal(11, _Db.Model().Search(args, new UID02813AE()).Wxf.Rows.Count);
         }
 
         [Fact]
