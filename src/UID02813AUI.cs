@@ -277,7 +277,6 @@ namespace Ixlelin.UserPanel
 		{
             this._UID02813AV.OnInit(objHttpContext);
 			base.DbName = this._UID02813AV.DbName;
-			base.DbName = this._UID02813AV.DbName;
 			base.ZZEventArgs = this._UID02813AV.ZZEventArgs;
 			base.ZZVIEW_STATUS_CODE = this._UID02813AV.ZZVIEW_STATUS_CODE;
 			this._UID02813AM.ZZLOGON_ID = this._UID02813AV.ZZLOGON_ID;
