@@ -352,7 +352,7 @@ namespace Ixlelin.UserPanel
                         // "COLUMN=value", joined with "|". For example, two key columns give two
                         // encoded parts with one "|" between them.
                         if (sPK != "") sPK += "|";
-                        sPK += Ixlelin.Framework.Util.ZZGeneral.Base64Encoder(objAttributeMapping.ColumnName + "=" + objValue);
+                        sPK += ZZGeneral.Base64Encoder(objAttributeMapping.ColumnName + "=" + objValue);
                     }
 
                     iLoop++;
@@ -379,8 +379,6 @@ namespace Ixlelin.UserPanel
                 _Entity.Exceptions.Add(new LogisticException("UID02813A", "NotAccessRight"));
                 return _Entity;
             }
-            
-            List<UID02813AE> _lstEntities = new List<UID02813AE>();
             
             CriteriaRetrieve objRetrieveEntity = new CriteriaRetrieve(typeof(MMIHDTMEntity));
             objRetrieveEntity.Top = objEventArgs.Top;
@@ -782,8 +780,7 @@ namespace Ixlelin.UserPanel
                     // A header with no detail lines is still deleted; the loop just does nothing.
                     for (int iRow = 0; iRow < _lstApplyDetails.Count; iRow++)
                     {
-                        MMIDTLMEntity objApplyDetail = (MMIDTLMEntity)_lstApplyDetails[iRow];
-                        Trans.DeleteEntity(objApplyDetail);
+                        Trans.DeleteEntity(_lstApplyDetails[iRow]);
                     }
                 }
                 else
