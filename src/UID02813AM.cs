@@ -731,7 +731,7 @@ namespace Ixlelin.UserPanel
                 return _Entity;
             }
             _Entity.ATVT_CODE = "DELETE";
-            // An empty MMI_NO is refused before any lookup, unlike in Update.
+            // An empty MMI_NO is refused before any lookup, as in Update.
             if (_Entity.MMI_NO == "")
             {
                 _Entity.Exceptions.Add(new LogisticException("MMI_NO", "DataMiss"));
