@@ -163,7 +163,7 @@ namespace Ixlelin.UserPanel
     {
         // The document number is stored in the panel under "XMMI_NO" as well as in the text box,
         // so panel-level code can read the current key.
-        this.objWebPanels["UID02813A", "XMMI_NO"] = this._Convert.ToString(this._UID02813AEntity.MMI_NO);
+        this.objWebPanels[UID_CODE, "XMMI_NO"] = this._Convert.ToString(this._UID02813AEntity.MMI_NO);
         this.objMMIHDTM_MMI_NO.Text = this._Convert.ToString(this._UID02813AEntity.MMI_NO);
         this.objMMIHDTM_COMP_CODE.Text = this._Convert.ToString(this._UID02813AEntity.COMP_CODE);
         this.objMMIHDTM_ODTP_STATUS.Text = this._Convert.ToString(this._UID02813AEntity.ODTP_STATUS);
@@ -630,11 +630,10 @@ namespace Ixlelin.UserPanel
         this.objMMIHDTM_XUID_CODE.NEW_LINE = true;
         this.objMMIHDTM_XUID_CODE.Name = "Txt_MMIHDTM_XUID_CODE";
         this.objMMIHDTM_XUID_CODE.Caption = this._Captions.Caption(UID_CODE, "lbl_XUID_CODE");
-        this.objMMIHDTM_XUID_CODE.Text = "UID02813A";
+        this.objMMIHDTM_XUID_CODE.Text = UID_CODE;
         // The screen code caption is added outside the permission check, so it is always on the
         // form, showing UID02813A.
         oXForm.AuthObject(this.objMMIHDTM_XUID_CODE);
-        this._Captions.Caption(UID_CODE, "lbl_XUID_CODE");
 
         // Dependencies are processed and attached only after every control, including site fields,
         // is on the form, so they can refer to any of them.
@@ -777,7 +776,7 @@ namespace Ixlelin.UserPanel
 
         // The status store is given to the window last, after Render has updated its view keys.
         this.oWindow.WindowsStatus = this._STATUS_DATA;
-        this.oWindow.UID_CODE = "UID02813A";
+        this.oWindow.UID_CODE = UID_CODE;
         this.oWindow.Template = "";
         this.oWindow.Trans = Trans;
         this.oWindow.Exceptions = this.Exceptions;
