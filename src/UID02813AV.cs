@@ -702,14 +702,14 @@ namespace Ixlelin.UserPanel
         objZZToolBTN.DATA_STATUS_CODE = this._UID02813AEntity.DATA_STATUS_CODE;
         objZZToolBTN.Process();
 
-        ZZBTNS objZZToolBTN0 = new ZZBTNS();
-        objZZToolBTN0.BTNS_CODE = "ADVANCE;UID02813A";
-        objZZToolBTN0.UID_CODE = this.UID_CODE;
-        objZZToolBTN0.BTN_CLASS_CODE = "PRINT";
-        objZZToolBTN0.VIEW_STAGEU_CODE = this.ZZVIEW_STAGEU_CODE;
-        objZZToolBTN0.Trans = Trans;
-        objZZToolBTN0.DATA_STATUS_CODE = this._UID02813AEntity.DATA_STATUS_CODE;
-        objZZToolBTN0.Process();
+        ZZBTNS objZZPrintBTN = new ZZBTNS();
+        objZZPrintBTN.BTNS_CODE = "ADVANCE;UID02813A";
+        objZZPrintBTN.UID_CODE = this.UID_CODE;
+        objZZPrintBTN.BTN_CLASS_CODE = "PRINT";
+        objZZPrintBTN.VIEW_STAGEU_CODE = this.ZZVIEW_STAGEU_CODE;
+        objZZPrintBTN.Trans = Trans;
+        objZZPrintBTN.DATA_STATUS_CODE = this._UID02813AEntity.DATA_STATUS_CODE;
+        objZZPrintBTN.Process();
         oWindow.AddToolBar(objWebBTNS);
 
         // The stage caption is filled at render time from the view stage, not by getValue.
