@@ -13,11 +13,11 @@ namespace Ixlelin.Framework.UI
 {
     internal static class Html
     {
-        public static string E(object value) { return HttpUtility.HtmlEncode(Convert.ToString(value) ?? ""); }
+        public static string Encode(object value) { return HttpUtility.HtmlEncode(Convert.ToString(value) ?? ""); }
 
         public static string Hidden(string name, string value)
         {
-            return "<input type=\"hidden\" name=\"" + E(name) + "\" value=\"" + E(value) + "\">";
+            return "<input type=\"hidden\" name=\"" + Encode(name) + "\" value=\"" + Encode(value) + "\">";
         }
 
         /// <summary>Whether a comma list of statuses holds the status.</summary>
@@ -100,7 +100,7 @@ namespace Ixlelin.Framework.UI
 
         internal virtual void Render(HtmlTextWriter writer, string viewStatus, XForm form)
         {
-            writer.Write("<input type=\"text\" name=\"" + Html.E(Name) + "\" value=\"" + Html.E(Text) + "\""
+            writer.Write("<input type=\"text\" name=\"" + Html.Encode(Name) + "\" value=\"" + Html.Encode(Text) + "\""
                 + (Html.Holds(STATUS_CODE, viewStatus) ? "" : " readonly") + ">");
         }
     }
@@ -116,11 +116,11 @@ namespace Ixlelin.Framework.UI
         {
             string attributes = Length > 0 ? " maxlength=\"" + Length + "\"" : "";
             if (!editable) attributes += " readonly";
-            else if (!string.IsNullOrEmpty(OnBlurEvents)) attributes += " onblur=\"" + Html.E(OnBlurEvents) + "\"";
+            else if (!string.IsNullOrEmpty(OnBlurEvents)) attributes += " onblur=\"" + Html.Encode(OnBlurEvents) + "\"";
             if (Browser != null && editable)
             {
                 form.RenderList(writer, Name + "_list", Browser.ACTIVE_FIELD);
-                attributes += " list=\"" + Html.E(Name) + "_list\"";
+                attributes += " list=\"" + Html.Encode(Name) + "_list\"";
             }
             return attributes;
         }
@@ -128,7 +128,7 @@ namespace Ixlelin.Framework.UI
         internal override void Render(HtmlTextWriter writer, string viewStatus, XForm form)
         {
             string attributes = Attributes(Html.Holds(STATUS_CODE, viewStatus), writer, form);
-            writer.Write("<input type=\"text\" name=\"" + Html.E(Name) + "\" value=\"" + Html.E(Text) + "\"" + attributes + ">");
+            writer.Write("<input type=\"text\" name=\"" + Html.Encode(Name) + "\" value=\"" + Html.Encode(Text) + "\"" + attributes + ">");
         }
     }
 
@@ -139,7 +139,7 @@ namespace Ixlelin.Framework.UI
         internal override void Render(HtmlTextWriter writer, string viewStatus, XForm form)
         {
             string attributes = Attributes(Html.Holds(STATUS_CODE, viewStatus), writer, form);
-            writer.Write("<input type=\"date\" name=\"" + Html.E(Name) + "\" value=\"" + Html.E(Text) + "\" title=\"" + Html.E(Title) + "\"" + attributes + ">");
+            writer.Write("<input type=\"date\" name=\"" + Html.Encode(Name) + "\" value=\"" + Html.Encode(Text) + "\" title=\"" + Html.Encode(Title) + "\"" + attributes + ">");
         }
     }
 
@@ -148,7 +148,7 @@ namespace Ixlelin.Framework.UI
         internal override void Render(HtmlTextWriter writer, string viewStatus, XForm form)
         {
             string attributes = Attributes(Html.Holds(STATUS_CODE, viewStatus), writer, form);
-            writer.Write("<textarea name=\"" + Html.E(Name) + "\" cols=\"" + Math.Max(Length, 20) + "\"" + attributes + ">" + Html.E(Text) + "</textarea>");
+            writer.Write("<textarea name=\"" + Html.Encode(Name) + "\" cols=\"" + Math.Max(Length, 20) + "\"" + attributes + ">" + Html.Encode(Text) + "</textarea>");
         }
     }
 
@@ -158,7 +158,7 @@ namespace Ixlelin.Framework.UI
     {
         internal override void Render(HtmlTextWriter writer, string viewStatus, XForm form)
         {
-            writer.Write("<input type=\"checkbox\" name=\"" + Html.E(Name) + "\" value=\"Y\"" + (Text == "Y" ? " checked" : "")
+            writer.Write("<input type=\"checkbox\" name=\"" + Html.Encode(Name) + "\" value=\"Y\"" + (Text == "Y" ? " checked" : "")
                 + (Html.Holds(STATUS_CODE, viewStatus) ? "" : " onclick=\"return false\"") + ">");
         }
     }
@@ -169,7 +169,7 @@ namespace Ixlelin.Framework.UI
     {
         internal override void Render(HtmlTextWriter writer, string viewStatus, XForm form)
         {
-            writer.Write("<span id=\"" + Html.E(Name) + "\">" + Html.E(Text) + "</span>");
+            writer.Write("<span id=\"" + Html.Encode(Name) + "\">" + Html.Encode(Text) + "</span>");
         }
     }
 
@@ -205,7 +205,7 @@ namespace Ixlelin.Framework.UI
             {
                 if (!open || c.NEW_LINE) writer.Write(open ? "</tr><tr>" : "<tr>");
                 open = true;
-                writer.Write("<th>" + Html.E(c.Caption) + (c.Compulsory ? " *" : "") + "</th><td colspan=\"" + c.COLSPAN + "\">");
+                writer.Write("<th>" + Html.Encode(c.Caption) + (c.Compulsory ? " *" : "") + "</th><td colspan=\"" + c.COLSPAN + "\">");
                 c.Render(writer, viewStatus, this);
                 writer.Write("</td>");
             }
@@ -219,9 +219,9 @@ namespace Ixlelin.Framework.UI
             StreamContext trans = new StreamContext(DbName);
             try
             {
-                writer.Write("<datalist id=\"" + Html.E(id) + "\">");
+                writer.Write("<datalist id=\"" + Html.Encode(id) + "\">");
                 foreach (VContexts row in ZZData.Rows(trans, "SELECT DISTINCT " + SQLText.Name(field[1]) + " AS V FROM " + SQLText.Name(field[0]) + " ORDER BY 1"))
-                    writer.Write("<option value=\"" + Html.E(row["V"]) + "\">");
+                    writer.Write("<option value=\"" + Html.Encode(row["V"]) + "\">");
                 writer.Write("</datalist>");
             }
             finally { trans.Close(); }
@@ -250,9 +250,9 @@ namespace Ixlelin.Framework.UI
                 writer.Write(Html.Hidden(Name, _Items.Count > 0 ? _Items[0].Key : ""));
                 return;
             }
-            writer.Write("<select name=\"" + Html.E(Name) + "\">");
+            writer.Write("<select name=\"" + Html.Encode(Name) + "\">");
             foreach (KeyValuePair<string, string> item in _Items)
-                writer.Write("<option value=\"" + Html.E(item.Key) + "\"" + (item.Key == Text ? " selected" : "") + ">" + Html.E(item.Value) + "</option>");
+                writer.Write("<option value=\"" + Html.Encode(item.Key) + "\"" + (item.Key == Text ? " selected" : "") + ">" + Html.Encode(item.Value) + "</option>");
             writer.Write("</select>");
         }
     }
@@ -272,7 +272,7 @@ namespace Ixlelin.Framework.UI
         {
             writer.Write("<div class=\"lookup\">");
             if (XWebOption != null) XWebOption.Render(writer);
-            writer.Write("<input type=\"text\" name=\"Txt_Quick_Lookup\" value=\"" + Html.E(Text) + "\">"
+            writer.Write("<input type=\"text\" name=\"Txt_Quick_Lookup\" value=\"" + Html.Encode(Text) + "\">"
                 + "<button type=\"button\" onclick=\"XPost('RETRIEVE;LOOKUP','VIEW')\">Lookup</button></div>");
         }
     }
@@ -363,13 +363,13 @@ namespace Ixlelin.Framework.UI
             captions.DbName = DbName;
             captions.LoadCaption();
             writer.Write(Html.Hidden(Name + "_PAGE", Page.ToString()) + "<table class=\"grid\"><tr>");
-            foreach (AttributeMapping mapping in _Wxf.Columns) writer.Write("<th>" + Html.E(captions.Caption(UID_CODE, "lbl_" + mapping.ColumnName)) + "</th>");
+            foreach (AttributeMapping mapping in _Wxf.Columns) writer.Write("<th>" + Html.Encode(captions.Caption(UID_CODE, "lbl_" + mapping.ColumnName)) + "</th>");
             writer.Write("</tr>");
             foreach (Wxf.Row row in _Wxf.Rows)
             {
                 writer.Write("<tr" + (row.PK_DATA == Pointer_Value ? " class=\"marked\"" : "")
-                    + (WxfLook_Up ? " onclick=\"XPost('RETRIEVE;PICKUP','VIEW','" + Html.E(row.PK_DATA) + "')\"" : "") + ">");
-                foreach (AttributeMapping mapping in _Wxf.Columns) writer.Write("<td>" + Html.E(row.Values[mapping.Name]) + "</td>");
+                    + (WxfLook_Up ? " onclick=\"XPost('RETRIEVE;PICKUP','VIEW','" + Html.Encode(row.PK_DATA) + "')\"" : "") + ">");
+                foreach (AttributeMapping mapping in _Wxf.Columns) writer.Write("<td>" + Html.Encode(row.Values[mapping.Name]) + "</td>");
                 writer.Write("</tr>");
             }
             writer.Write("</table><div class=\"paging\">");
@@ -380,7 +380,7 @@ namespace Ixlelin.Framework.UI
 
         private string PageLink(int page, string caption)
         {
-            return "<a href=\"#\" onclick=\"document.forms[0].elements['" + Html.E(Name) + "_PAGE'].value='" + page
+            return "<a href=\"#\" onclick=\"document.forms[0].elements['" + Html.Encode(Name) + "_PAGE'].value='" + page
                 + "';XPost('RETRIEVE','VIEW');return false\">" + caption + "</a> ";
         }
     }
@@ -399,7 +399,7 @@ namespace Ixlelin.Framework.UI
         {
             writer.Write("<div class=\"toolbar\">");
             foreach (string[] b in _Buttons.Where(b => Html.Holds(b[3], viewStatus)))
-                writer.Write("<button type=\"button\" onclick=\"XPost('" + Html.E(b[1]) + "','" + Html.E(b[2]) + "')\"" + b[4] + ">" + Html.E(b[0]) + "</button>");
+                writer.Write("<button type=\"button\" onclick=\"XPost('" + Html.Encode(b[1]) + "','" + Html.Encode(b[2]) + "')\"" + b[4] + ">" + Html.Encode(b[0]) + "</button>");
             writer.Write("</div>");
         }
     }
@@ -447,24 +447,24 @@ namespace Ixlelin.Framework.UI
 
         public void Render(HtmlTextWriter writer)
         {
-            writer.Write("<!DOCTYPE html><html><head><meta charset=\"utf-8\"><title>" + Html.E(UID_CODE) + "</title>"
+            writer.Write("<!DOCTYPE html><html><head><meta charset=\"utf-8\"><title>" + Html.Encode(UID_CODE) + "</title>"
                 + "<style>.marked{background:#ffd}.grid tr[onclick]{cursor:pointer}.exceptions{color:#b00}th{text-align:left}</style>"
                 + "<script>function XPost(a,s,o){var f=document.forms[0];f.elements['ZZEventArgs'].value=a;f.elements['ZZEventStatus'].value=s;"
                 + "if(a=='DEFAULT')f.querySelectorAll('.form input[type=text],.form input[type=date],.form textarea').forEach(function(e){e.value='';});"
                 + "if(o!==undefined)f.elements['ZZEventOpts'].value=o;f.submit();}"
-                + "function RefreshData(c,m,x){XPost(m+';'+c,'" + Html.E(VIEW_STATUS_CODE) + "');}</script></head><body>"
-                + "<form method=\"post\" action=\"" + Html.E(UID_CODE) + ".aspx\">");
+                + "function RefreshData(c,m,x){XPost(m+';'+c,'" + Html.Encode(VIEW_STATUS_CODE) + "');}</script></head><body>"
+                + "<form method=\"post\" action=\"" + Html.Encode(UID_CODE) + ".aspx\">");
             if (WindowsStatus != null)
                 foreach (string key in WindowsStatus.Keys)
                     writer.Write(Html.Hidden(key, XStatus.Events.Contains(key) ? "" : key == "IsPostBack" ? "1" : WindowsStatus[key]));
             _Panels.Render(writer);
             writer.Write("<div class=\"tab\">");
-            foreach (string tab in _Panels.Tabs) writer.Write("<a href=\"#\" onclick=\"XPost('RETRIEVE;ACTIVETAB','VIEW');return false\">" + Html.E(tab) + "</a>");
+            foreach (string tab in _Panels.Tabs) writer.Write("<a href=\"#\" onclick=\"XPost('RETRIEVE;ACTIVETAB','VIEW');return false\">" + Html.Encode(tab) + "</a>");
             writer.Write("</div>");
             if (_Toolbar != null) _Toolbar.Render(writer, VIEW_STATUS_CODE);
             writer.Write("<ul class=\"exceptions\">");
             foreach (LogisticException e in Exceptions ?? new List<LogisticException>())
-                writer.Write("<li>" + Html.E(e.Name) + ": " + Html.E(e.Logistic) + " " + Html.E(e.Refx) + "</li>");
+                writer.Write("<li>" + Html.Encode(e.Name) + ": " + Html.Encode(e.Logistic) + " " + Html.Encode(e.Refx) + "</li>");
             writer.Write("</ul>");
             if (_Lookup != null) _Lookup.Render(writer);
             if (_Form != null) _Form.Render(writer, VIEW_STATUS_CODE);
